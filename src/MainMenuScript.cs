@@ -34,7 +34,7 @@ public class MainMenuScript : MonoBehaviour {
 	void Update () {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            
+            ButtonExit();
         }
 	}
 

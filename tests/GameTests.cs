@@ -75,6 +75,19 @@ public class GameTests
     }
 
     [Fact]
+    public void BackKeyOpensTheExitDialogOnce()
+    {
+        Do("key Escape");
+        Assert.True(Shown("ExitDialog"));
+        Assert.False(Shown("MenuPanel"));
+        Do("key Escape");
+        Assert.True(Shown("ExitDialog"));
+        Do("click No", "key Escape");
+        Assert.True(Shown("ExitDialog"));
+        Assert.False(Shown("MenuPanel"));
+    }
+
+    [Fact]
     public void GarageBrowsingShowsOneTruckAtATimeAndWrapsAtBothEnds()
     {
         PlayerPrefs.SetInt("totalScore", 300);
