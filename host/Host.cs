@@ -187,19 +187,20 @@ public static class Host
         MainCamera();
     }
 
+    static readonly Dictionary<string, string> levelButtons = new()
+    {
+        ["Resume"] = "Btn_Resume", ["Restart"] = "Btn_Restart", ["MainMenu"] = "Btn_MainMenu",
+        ["Next"] = "Btn_Next", ["Levels"] = "BtnLevels", ["OK"] = "BtnOk",
+    };
+
     /// <summary>Any of the ten levels: UIScript reads which from the build index.</summary>
     static void Level()
     {
         var ui = Scene<UIScript>("Level");
         GameObject Dialog(string name, params string[] names)
         {
-            var methods = new Dictionary<string, string>
-            {
-                ["Resume"] = "Btn_Resume", ["Restart"] = "Btn_Restart", ["MainMenu"] = "Btn_MainMenu",
-                ["Next"] = "Btn_Next", ["Levels"] = "BtnLevels", ["OK"] = "BtnOk",
-            };
             var dialog = Obj(name, shown: false);
-            foreach (var n in names) Btn(n, dialog, ui, methods[n]);
+            foreach (var n in names) Btn(n, dialog, ui, levelButtons[n]);
             return dialog;
         }
         ui.objective = Dialog("Objective", "OK");

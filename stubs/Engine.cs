@@ -180,7 +180,11 @@ namespace UnityEngine
             var m = script.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (m == null) return false;
             try { m.Invoke(script, args); }
-            catch (Exception e) { Console.WriteLine($"{script.GetType().Name}.{method}: {e.InnerException ?? e}"); }
+            catch (Exception e)
+            {
+                var error = e.InnerException ?? e;
+                Console.WriteLine($"{script.GetType().Name}.{method}: {error.GetType().Name}: {error.Message}");
+            }
             return true;
         }
 
