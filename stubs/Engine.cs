@@ -173,19 +173,18 @@ namespace UnityEngine
             quit = false;
         }
 
-        /// <summary>Calls a script's method by name, as the engine sends messages; false when it has none.
+        /// <summary>Calls a script's method by name, as the engine sends messages, when it has one.
         /// An exception in it is printed and the caller goes on.</summary>
-        internal static bool Send(MonoBehaviour script, string method, params object[] args)
+        internal static void Send(MonoBehaviour script, string method, params object[] args)
         {
             var m = script.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (m == null) return false;
+            if (m == null) return;
             try { m.Invoke(script, args); }
             catch (Exception e)
             {
                 var error = e.InnerException ?? e;
                 Console.WriteLine($"{script.GetType().Name}.{method}: {error.GetType().Name}: {error.Message}");
             }
-            return true;
         }
 
         internal static void Frame()
@@ -200,10 +199,11 @@ namespace UnityEngine
             var scripts = Shown<MonoBehaviour>();
             foreach (var s in scripts.Where(s => !s.awoken)) { s.awoken = true; Send(s, "Awake"); }
             foreach (var s in scripts.Where(s => s.enabled && !s.started)) { s.started = true; Send(s, "Start"); }
+            var triggers = Shown<Collider>();
             foreach (var body in Shown<Rigidbody>())
             {
                 if (!body.isKinematic) body.transform.position += body.velocity * Time.deltaTime;
-                foreach (var trigger in Shown<Collider>().Where(c => c.gameObject != body.gameObject))
+                foreach (var trigger in triggers.Where(c => c.gameObject != body.gameObject))
                 {
                     if (Vector3.Distance(body.transform.position, trigger.transform.position) > trigger.radius) inside.Remove((body, trigger));
                     else if (inside.Add((body, trigger)))
