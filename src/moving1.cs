@@ -17,20 +17,20 @@ public class moving1 : MonoBehaviour
 
     void Update()
     {
-        target = GameObject.FindGameObjectWithTag("Player").transform;
+        target = GameObject.FindGameObjectWithTag("Player")?.transform;
         if (target != null)
         {
             offset = target.transform.position - transform.position;
         }
 
-        if (GameObject.FindGameObjectWithTag("Player").GetComponent<Parking>().chk1 == true)
+        if (GameObject.FindGameObjectWithTag("Player")?.GetComponent<Parking>().chk1 == true)
         {
             {
       
                 // The walking speed is fixed at 1.5 units per second.
                 offset = offset.normalized * 1.5f;
                 gameObject.GetComponent<Animator>().SetBool("walk", true);
-                transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(new Vector3(offset.x, gameObject.transform.rotation.y, offset.z)), 0.01f);
+                transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(new Vector3(offset.x, 0, offset.z)), 0.01f);
                 // Gravity keeps the CharacterController grounded while it walks.
                 offset.y -= gravity * Time.deltaTime;
                 cc.Move(offset * Time.deltaTime);

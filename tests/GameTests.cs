@@ -294,18 +294,28 @@ public class GameTests
     public void PatientsWalkToThePlayerParkedAtTheirTrigger()
     {
         StartLevel(3);
+        GameObject.Destroy(Find("Player"));
+        Do("wait 0.1");
+        Assert.DoesNotContain("moving", output.ToString());
+        StartLevel(3);
         Do("drive 0 0 10", "wait 1.8", "drive 0 0 0");
         Assert.True(Find("Player").GetComponent<Parking>().chk);
         Assert.False(Find("Player").GetComponent<Parking>().chk1);
         Do("wait 1");
         Assert.True(Find("Patient").GetComponent<Animator>().flags["walk"]);
+        AssertLevel(Find("Patient"));
         Do("wait 4");
         Assert.False(Shown("Patient"));
         Assert.True(Shown("Patient1"));
-        Do("drive 0 0 10", "wait 4.2", "drive 0 0 0", "wait 4");
+        Do("drive 0 0 10", "wait 4.2", "drive 0 0 0", "wait 1");
+        AssertLevel(Find("Patient1"));
+        Do("wait 3");
         Assert.True(Find("Player").GetComponent<Parking>().chk1);
         Assert.False(Shown("Patient1"));
     }
+
+    static void AssertLevel(GameObject walker) =>
+        Assert.Equal(0, (walker.transform.rotation * new Vector3(0, 0, 1)).y, 3);
 
     [Fact]
     public void OneMusicObjectLastsAcrossScenes()
