@@ -24,14 +24,14 @@ public class Exc_LevelSelection : MonoBehaviour {
                unlockedLevels = totalLevels;
            }
            Debug.Log(unlockedLevels);
-        for(int i1=0;i1<levels.Length;i1++)
+        for(int i=0;i<levels.Length;i++)
         {
             // Buttons up to and including unlockedLevels are enabled, so button 0 works with
             // nothing saved, and a count of 1 opens buttons 0 and 1.
-            if (i1 <= unlockedLevels)
+            if (i <= unlockedLevels)
             {
-                levels[i1].GetComponent<UnityEngine.UI.Image>().sprite = newImage;
-                levels[i1].GetComponent<UnityEngine.UI.Button>().enabled = true;
+                levels[i].GetComponent<UnityEngine.UI.Image>().sprite = newImage;
+                levels[i].GetComponent<UnityEngine.UI.Button>().enabled = true;
             }
 
 
@@ -43,12 +43,12 @@ public class Exc_LevelSelection : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// a is a scene build index, not a level number.
+	/// buildIndex is a scene build index, not a level number.
 	/// </summary>
-	public void OpenLevel(int a)
+	public void OpenLevel(int buildIndex)
 	{
         loading.SetActive(true);
-        Application.LoadLevel(a);
+        Application.LoadLevel(buildIndex);
     }
     public void ButtonBack()
     {

@@ -343,11 +343,11 @@ public class UIScript : MonoBehaviour
     /// Passing true shows every object in hideAll and false hides them all. The HUD is hidden while
     /// a dialog is open.
     /// </summary>
-    public void DeactiveActiveAll(bool a)
+    public void DeactiveActiveAll(bool active)
     {
         foreach (GameObject go in hideAll)
         {
-            go.SetActive(a);
+            go.SetActive(active);
         }
     }
 
