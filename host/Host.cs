@@ -1,5 +1,5 @@
 // The start: builds the game's scenes by build index, as a built game holds them, loads scene 0 and
-// plays the player's commands from standard input (README, shared/DESIGN.md).
+// plays the player's commands from standard input (README).
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine, which does not run here: the members that the game's scripts call,
-// with the work behind them, and the frame loop that the host drives (shared/DESIGN.md).
+// with the work behind them, and the frame loop that the host drives.
 using System;
 using System.Collections;
 using System.Collections.Generic;
